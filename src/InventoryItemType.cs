@@ -1,0 +1,11 @@
+public enum InventoryItemType
+{
+    None,
+    PlushRabbit,
+    PrayerBook,
+    VHSTape,
+    Basketball,
+    FamilyPhoto,
+    NurseryKey,
+    ChildDrawing
+}

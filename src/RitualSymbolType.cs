@@ -1,0 +1,12 @@
+public enum RitualSymbolType
+{
+    None,
+    Sun,
+    ClosedDoor,
+    Eye,
+    Spiral,
+    Moon,
+    Cross,
+    Triangle,
+    Hand
+}
