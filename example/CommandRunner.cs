@@ -36,12 +36,13 @@ public class CommandRunner
         float[] numbers = Numbers(command == "wait" ? name : argument);
         string problem = null;
 
-        if (target == null && name != null && command != "wait")
+        if (!new[] { "click", "type", "slide", "drag", "wait", "show" }.Contains(command))
+        {
+            problem = "unknown command: " + command;
+        }
+        else if (target == null && name != null && command != "wait")
         {
             problem = "no active object named " + name;
-        }
-        else if (command == "click" || command == "show")
-        {
         }
         else if (command == "type")
         {
@@ -58,10 +59,6 @@ public class CommandRunner
         else if (command == "wait")
         {
             problem = numbers.Length != 1 ? "wait needs seconds" : null;
-        }
-        else
-        {
-            problem = "unknown command: " + command;
         }
 
         if (problem != null)
