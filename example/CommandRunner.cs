@@ -117,7 +117,7 @@ public class CommandRunner
         return new[] { gameObject }.Concat(Children(gameObject).SelectMany(Descendants));
     }
 
-    static GameObject[] Children(GameObject gameObject)
+    public static GameObject[] Children(GameObject gameObject)
     {
         return Enumerable.Range(0, gameObject.transform.childCount).Select(i => gameObject.transform.GetChild(i).gameObject).ToArray();
     }

@@ -328,8 +328,7 @@ namespace UnityEngine
             {
                 if (!routine.MoveNext())
                 {
-                    done = true;
-                    owner.coroutines.Remove(this);
+                    owner.StopCoroutine(this);
 
                     if (waiter != null && waiter.Ready)
                     {

@@ -325,14 +325,13 @@ public class JobTests : GameTest
         Assert.True(IsActive("MenuPanel"));
     }
 
-    static Transform[] Children(string name)
+    static GameObject[] Children(string name)
     {
-        Transform parent = Get<Transform>(name);
-        return Enumerable.Range(0, parent.childCount).Select(parent.GetChild).ToArray();
+        return CommandRunner.Children(CommandRunner.Find(name));
     }
 
-    static bool IsShown(Transform child)
+    static bool IsShown(GameObject child)
     {
-        return child.gameObject.activeSelf;
+        return child.activeSelf;
     }
 }
