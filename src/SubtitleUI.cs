@@ -20,6 +20,7 @@ public class SubtitleUI : MonoBehaviour
     public bool useTypewriter = true;
 
     private Coroutine showCoroutine;
+    private Coroutine typeCoroutine;
 
     public bool IsShowing { get; private set; }
 
@@ -55,6 +56,12 @@ public class SubtitleUI : MonoBehaviour
             StopCoroutine(showCoroutine);
         }
 
+        // The typing routine runs on its own, so stopping showCoroutine does not stop it.
+        if (typeCoroutine != null)
+        {
+            StopCoroutine(typeCoroutine);
+        }
+
         // A cancelled routine never reaches its own StopTypingSound, so the loop is stopped here.
         StopTypingSound();
 
@@ -79,7 +86,8 @@ public class SubtitleUI : MonoBehaviour
         if (useTypewriter)
         {
             StartTypingSound(isDemon);
-            yield return StartCoroutine(TypeText(text));
+            typeCoroutine = StartCoroutine(TypeText(text));
+            yield return typeCoroutine;
             StopTypingSound();
         }
         else

@@ -244,7 +244,7 @@ public class JobTests : GameTest
         Assert.False(IsActive("SubtitlePanel"));
 
         subtitles.ShowDemonText("Я здесь", 5f);
-        Run("wait 0.5");
+        Run("wait 0.1");
         Assert.Equal(Color.red, Get<TMPro.TMP_Text>("SubtitleText").color);
         subtitles.ShowText("Нет", 0.5f);
         Run("wait 0.3");
